@@ -1,0 +1,62 @@
+using Mivolix.Imaging.IO;
+using _IImageFile = Mivolix.Imaging.IO.IImageFile;
+using System.ComponentModel;
+
+namespace EncoderImplementations
+{
+	class Jpg2kEncoder : FileEncoderImpl, IFileEncoder
+	{
+        private Jpg2kEncoderSettings formatSettings;  
+        private ProgressChangedEventHandler progressChanged;
+
+        public Jpg2kEncoder()
+        {
+
+            formatSettings = null;
+        }
+
+ 		public override void AddFile( _IImageFile imageFile)
+        {
+            base.AddFile(imageFile);
+        }
+
+        #region IFileEncoder Members
+
+        public virtual void SetEncoderProperty(string key, object value)
+        {
+            if (key == "RegistryBase")
+            {
+                string registoryBase = (string)value;
+                this.m_registryBase = registoryBase;
+            }
+
+            if (key == "FormatSettings")
+            {
+                formatSettings = (Jpg2kEncoderSettings)value;
+            }
+        }
+
+        public virtual void Cancel() { }
+        public virtual event ProgressChangedEventHandler ProgressChanged
+        {
+            add
+            {
+                progressChanged += value;
+            }
+            remove
+            {
+                progressChanged -= value;
+            }
+        }
+        #endregion
+
+        public virtual void raise_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+            if( this.progressChanged != null )
+            {
+                this.progressChanged(sender, e); 
+            }  
+        }
+    }
+
+}
