@@ -199,7 +199,7 @@ namespace EncoderImplementations
                     languageSetting = 3584;
                     break;
                 case 0x10:      // Italian
-                    languageSetting = 512;
+                    languageSetting = 768;
                     break;
                 case 0x11:      // Japanese
                     languageSetting = 16;

@@ -1205,12 +1205,19 @@ namespace EncoderImplementations
 	class PDFEncoder : FileEncoderImpl, Mivolix.Imaging.IO.IFileEncoder
 	{
 		private PDFEncoderSettings formatSettings;
+		private bool m_useNuanceEngine;
 
 		#region implements
 
 		public PDFEncoder()
 		{
 			this.formatSettings = null;
+		}
+
+		public PDFEncoder([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool useNuanceEngine)
+		{
+			this.formatSettings = null;
+			this.m_useNuanceEngine = useNuanceEngine;
 		}
 
 		#endregion

@@ -10,6 +10,7 @@ namespace EncoderImplementations
 {
 	class PDFEncoderUI : IFileEncoderUI
 	{
+		private bool m_useNuanceEngine;
 		private PDFEncoderSettings settings;
 
 		#region IFileEncoderUI Members
@@ -17,6 +18,12 @@ namespace EncoderImplementations
 		public PDFEncoderUI()
 		{
 			this.settings = new PDFEncoderSettings();
+		}
+
+		public PDFEncoderUI([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool useNuanceEngine)
+		{
+			this.settings = new PDFEncoderSettings();
+			this.m_useNuanceEngine = useNuanceEngine;
 		}
 
 		public virtual IFileEncoderSettings Settings
