@@ -277,7 +277,7 @@ namespace Mivolix.DocumentCapture.Engine
 
         private string GetSDKPath()
         {
-            string sdk = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"ffmt\NuOCR"); //リリース用
+            string sdk = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ffmt", "NuOCR"); //リリース用
             return sdk;
         }
 
