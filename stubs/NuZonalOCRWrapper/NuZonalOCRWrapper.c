@@ -89,6 +89,10 @@ int NuRecognizeZone(void *engine, const unsigned char *dib, int left, int top, i
     size_t length;
     TessResultIterator *it;
 
+    if (!s_initialized)
+    {
+        return -1;
+    }
     memcpy(&headerSize, dib, 4);
     memcpy(&pageWidth, dib + 4, 4);
     memcpy(&pageHeight, dib + 8, 4);
@@ -106,6 +110,26 @@ int NuRecognizeZone(void *engine, const unsigned char *dib, int left, int top, i
             return -1;
         }
         e->mode = mode;
+    }
+
+    /* Tesseract fails on a zone that leaves the page, so the zone is clipped to it. */
+    if (left < 0)
+    {
+        width += left;
+        left = 0;
+    }
+    if (top < 0)
+    {
+        height += top;
+        top = 0;
+    }
+    width = (left + width > pageWidth) ? pageWidth - left : width;
+    height = (top + height > pageHeight) ? pageHeight - top : height;
+    if (width <= 0 || height <= 0)
+    {
+        box[0] = box[1] = box[2] = box[3] = 0;
+        *text = "";
+        return 0;
     }
 
     /* Tesseract takes the rows top-down; in a 1-bit image a 1 is white, as in the palette. */
