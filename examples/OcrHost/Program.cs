@@ -20,6 +20,10 @@ class PnmPage : IBitmapImage
         byte[] data = File.ReadAllBytes(path);
         int pos = 0;
         string magic = NextToken(data, ref pos);
+        if (magic != "P4" && magic != "P5")
+        {
+            throw new InvalidDataException(path + " is not a binary PBM or PGM file.");
+        }
         Width = int.Parse(NextToken(data, ref pos));
         Height = int.Parse(NextToken(data, ref pos));
         if (magic == "P4")
@@ -27,15 +31,11 @@ class PnmPage : IBitmapImage
             PixelFormat = DcPixelFormats.Bitonal1;
             Stride = (Width + 7) / 8;
         }
-        else if (magic == "P5")
+        else
         {
             NextToken(data, ref pos);   // maxval, 255
             PixelFormat = DcPixelFormats.Grayscale8;
             Stride = Width;
-        }
-        else
-        {
-            throw new InvalidDataException(path + " is not a binary PBM or PGM file.");
         }
         Bits = new byte[Stride * Height];
         Array.Copy(data, pos + 1, Bits, 0, Bits.Length);

@@ -82,9 +82,9 @@ int NuRecognizeZone(void *engine, const unsigned char *dib, int left, int top, i
     uint32_t headerSize, colors;
     int32_t pageWidth, pageHeight;
     uint16_t bitCount;
-    int stride, y, l, t, r, b, x0 = 0, y0 = 0, x1 = 0, y1 = 0, found = 0;
-    const unsigned char *bits;
-    unsigned char *rows;
+    int stride, depth, x, y, l, t, r, b, x0 = 0, y0 = 0, x1 = 0, y1 = 0, found = 0;
+    const unsigned char *bits, *line;
+    unsigned char *rows, *zone;
     const char *language;
     size_t length;
     TessResultIterator *it;
@@ -112,7 +112,7 @@ int NuRecognizeZone(void *engine, const unsigned char *dib, int left, int top, i
         e->mode = mode;
     }
 
-    /* Tesseract fails on a zone that leaves the page, so the zone is clipped to it. */
+    /* The zone's pixels are cut out of the page below, so the zone is clipped to it. */
     if (left < 0)
     {
         width += left;
@@ -132,14 +132,30 @@ int NuRecognizeZone(void *engine, const unsigned char *dib, int left, int top, i
         return 0;
     }
 
-    /* Tesseract takes the rows top-down; in a 1-bit image a 1 is white, as in the palette. */
-    rows = malloc((size_t)stride * pageHeight);
-    for (y = 0; y < pageHeight; y++)
+    /*
+     * Tesseract is handed the zone's pixels alone, top row first: given the whole page and a
+     * rectangle, it reads the wrong rows for a zone across the page's width. 1-bit pixels are
+     * widened to 8-bit gray; a 1 is white, as in the palette.
+     */
+    depth = (bitCount == 32) ? 4 : 1;
+    rows = malloc((size_t)width * depth * height);
+    for (y = 0; y < height; y++)
     {
-        memcpy(rows + (size_t)y * stride, bits + (size_t)(pageHeight - 1 - y) * stride, stride);
+        line = bits + (size_t)(pageHeight - 1 - top - y) * stride;
+        zone = rows + (size_t)y * width * depth;
+        if (bitCount == 1)
+        {
+            for (x = 0; x < width; x++)
+            {
+                zone[x] = ((line[(left + x) / 8] >> (7 - (left + x) % 8)) & 1) ? 255 : 0;
+            }
+        }
+        else
+        {
+            memcpy(zone, line + (size_t)left * depth, (size_t)width * depth);
+        }
     }
-    TessBaseAPISetImage(e->api, rows, pageWidth, pageHeight, bitCount / 8, stride);
-    TessBaseAPISetRectangle(e->api, left, top, width, height);
+    TessBaseAPISetImage(e->api, rows, width, height, depth, width * depth);
     TessDeleteText(e->text);
     e->text = TessBaseAPIGetUTF8Text(e->api);
     free(rows);
@@ -170,8 +186,8 @@ int NuRecognizeZone(void *engine, const unsigned char *dib, int left, int top, i
         } while (TessPageIteratorNext(page, RIL_WORD));
         TessResultIteratorDelete(it);
     }
-    box[0] = x0;
-    box[1] = y0;
+    box[0] = left + x0;
+    box[1] = top + y0;
     box[2] = x1 - x0;
     box[3] = y1 - y0;
     *text = e->text;

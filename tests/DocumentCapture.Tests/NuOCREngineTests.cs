@@ -75,6 +75,10 @@ public class NuOCREngineTests
             filter.TargetArea = BottomRight;
             Assert.Equal("World", Read(filter));
             Assert.InRange(filter.GetProperty(0).Rectangle.X, 180, 250);
+            Assert.InRange(filter.GetProperty(0).Rectangle.Y, 120, 150);
+
+            filter.TargetArea = new DcRectangleF(0, 0, 100, 50);
+            Assert.Equal("Hello", Read(filter));
 
             filter.TargetArea = new DcRectangleF(0, 0, 100, 100);
             string all = Read(filter);
