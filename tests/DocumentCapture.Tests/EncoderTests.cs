@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using Mivolix.Imaging.IO;
@@ -28,6 +29,23 @@ public class EncoderTests
         Assert.Equal(holder, factory.CreateEncoderUI(type)?.Settings.GetType().Name);
         Assert.Null(factory.CreateEncoder((FileType)99));
         Assert.Null(factory.CreateEncoderUI((FileType)99));
+    }
+
+    [Fact]
+    public void WriterRaisesProgressWithOrWithoutAListener()
+    {
+        var factory = new FileEncoderFactory();
+        foreach (FileType type in Enum.GetValues<FileType>())
+        {
+            IFileEncoder encoder = factory.CreateEncoder(type);
+            object[] args = { encoder, new ProgressChangedEventArgs(50, null) };
+            var raise = encoder.GetType().GetMethod("raise_ProgressChanged");
+            raise.Invoke(encoder, args);
+            int heard = 0;
+            encoder.ProgressChanged += (sender, e) => heard = e.ProgressPercentage;
+            raise.Invoke(encoder, args);
+            Assert.Equal(50, heard);
+        }
     }
 
     [Theory]
@@ -169,12 +187,14 @@ public class EncoderTests
         try
         {
             Assert.True(factory.ValidateEncoder(mimeType, IntPtr.Zero));
+            Assert.True(factory.ValidateEncoder(mimeType + "/2", IntPtr.Zero));
         }
         finally
         {
             Directory.Delete(folder);
         }
         Assert.False(factory.ValidateEncoder(mimeType, IntPtr.Zero));
+        Assert.False(factory.ValidateEncoder(mimeType + "/2", IntPtr.Zero));
         Assert.True(factory.ValidateEncoder("application/pdf", IntPtr.Zero));
         Assert.False(factory.ValidateEncoder("image/gif", IntPtr.Zero));
     }

@@ -1112,7 +1112,10 @@ namespace EncoderImplementations
 		{
 			// Calls the subscribed handlers in the order they were added, passing sender and e
 			// through unchanged.
-			m_ProgressChanged(sender, e);
+			if (m_ProgressChanged != null)
+			{
+				m_ProgressChanged(sender, e);
+			}
 		}
 		#endregion
 	}
@@ -1189,7 +1192,10 @@ namespace EncoderImplementations
 		public virtual void raise_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
 		{
 			// Calls the handlers in the order added, passing sender and e through unchanged.
-			m_ProgressChanged(sender, e);
+			if (m_ProgressChanged != null)
+			{
+				m_ProgressChanged(sender, e);
+			}
 		}
 		#endregion
 
@@ -1274,7 +1280,10 @@ namespace EncoderImplementations
 		[System.Runtime.CompilerServices.SpecialName]
 		public virtual void raise_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
 		{
-			m_ProgressChanged(sender, e);
+			if (m_ProgressChanged != null)
+			{
+				m_ProgressChanged(sender, e);
+			}
 		}
 		#endregion
 		#endregion
@@ -1352,7 +1361,10 @@ namespace EncoderImplementations
 		[System.Runtime.CompilerServices.SpecialName]
 		public virtual void raise_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
 		{
-			m_ProgressChanged(sender, e);
+			if (m_ProgressChanged != null)
+			{
+				m_ProgressChanged(sender, e);
+			}
 		}
 
 		#endregion
@@ -1418,7 +1430,10 @@ namespace EncoderImplementations
 		public virtual void raise_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
 		{
 			// Calls the handlers in the order added, passing sender and e through unchanged.
-			m_ProgressChanged(sender, e);
+			if (m_ProgressChanged != null)
+			{
+				m_ProgressChanged(sender, e);
+			}
 		}
 		#endregion
 

@@ -157,15 +157,15 @@ namespace Mivolix.Imaging.IO
             {
                 return true;
             }
-            if( "application/vnd.openxmlformats-officedocument.wordprocessingml.document" == mimeType )
+            if( "application/vnd.openxmlformats-officedocument.wordprocessingml.document" == mimeType || "application/vnd.openxmlformats-officedocument.wordprocessingml.document/2" == mimeType )
             {
                 return global::Module1.vh(parenWindowHandle);
             }
-            if( "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" == mimeType )
+            if( "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" == mimeType || "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet/2" == mimeType )
             {
                 return global::Module1.aea(parenWindowHandle);
             }
-            if( "application/vnd.openxmlformats-officedocument.presentationml.presentation" == mimeType )
+            if( "application/vnd.openxmlformats-officedocument.presentationml.presentation" == mimeType || "application/vnd.openxmlformats-officedocument.presentationml.presentation/2" == mimeType )
             {
                 return global::Module1.ada(parenWindowHandle);
             }
