@@ -19,7 +19,7 @@ internal partial class Module1
 	/// <summary>
 	/// Whether the Word conversion engine is installed.
 	/// </summary>
-	internal static bool vh(IntPtr parentWindow)
+	internal static bool HasDocXEngine(IntPtr parentWindow)
 	{
 		return HasEngine("DocX");
 	}
@@ -27,7 +27,7 @@ internal partial class Module1
 	/// <summary>
 	/// Whether the Excel conversion engine is installed.
 	/// </summary>
-	internal static bool aea(IntPtr parentWindow)
+	internal static bool HasXlsXEngine(IntPtr parentWindow)
 	{
 		return HasEngine("XlsX");
 	}
@@ -35,7 +35,7 @@ internal partial class Module1
 	/// <summary>
 	/// Whether the PowerPoint conversion engine is installed.
 	/// </summary>
-	internal static bool ada(IntPtr parentWindow)
+	internal static bool HasPptXEngine(IntPtr parentWindow)
 	{
 		return HasEngine("PptX");
 	}

@@ -159,15 +159,15 @@ namespace Mivolix.Imaging.IO
             }
             if( "application/vnd.openxmlformats-officedocument.wordprocessingml.document" == mimeType || "application/vnd.openxmlformats-officedocument.wordprocessingml.document/2" == mimeType )
             {
-                return global::Module1.vh(parenWindowHandle);
+                return global::Module1.HasDocXEngine(parenWindowHandle);
             }
             if( "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" == mimeType || "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet/2" == mimeType )
             {
-                return global::Module1.aea(parenWindowHandle);
+                return global::Module1.HasXlsXEngine(parenWindowHandle);
             }
             if( "application/vnd.openxmlformats-officedocument.presentationml.presentation" == mimeType || "application/vnd.openxmlformats-officedocument.presentationml.presentation/2" == mimeType )
             {
-                return global::Module1.ada(parenWindowHandle);
+                return global::Module1.HasPptXEngine(parenWindowHandle);
             }
             return false;
         }
