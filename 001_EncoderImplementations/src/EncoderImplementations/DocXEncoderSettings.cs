@@ -75,23 +75,19 @@ namespace EncoderImplementations
         {
             if (DocXEncoderSettings.ImageSettingKey == key)
             {
-                int imgSetting = (int)value;
-                imageSetting = imgSetting;
+                imageSetting = (int)value;
             }
             if (DocXEncoderSettings.LanguageSettingKey == key)
             {
-                int langSetting = (int)value;
-                languageSetting = langSetting;
+                languageSetting = (int)value;
             }
             if (DocXEncoderSettings.LineBreakTypeKey == key)
             {
-                int lineBreak = (int)value;
-                lineBreakType = lineBreak;
+                lineBreakType = (int)value;
             }
             if (DocXEncoderSettings.SaveTypeKey == key)
             {
-                int lineBreak = (int)value;
-                saveType = lineBreak;
+                saveType = (int)value;
             }
         }
 
@@ -144,7 +140,7 @@ namespace EncoderImplementations
 
         private void InitLineBreakType()
         {
-            int primaryLang = (int)Module1.GetUserDefaultLangID() & 0x3ff;    // PRIMARYLANGID(LANGIDFROMLCID(GetUserDefaultLCID()))
+            int primaryLang = Module1.GetUserDefaultLangID() & 0x3ff;    // PRIMARYLANGID(LANGIDFROMLCID(GetUserDefaultLCID()))
 
             // Languages with no spaces between words:
             // LANG_JAPANESE(0x11)

@@ -126,18 +126,15 @@ namespace EncoderImplementations
 		{
 			if (JpegEncoderSettings.HasEmbedICCProfileKey == key)
 			{
-				bool arg = (bool)value;
-				hasEmbedICCProfile = arg;
+				hasEmbedICCProfile = (bool)value;
 			}
 			else if (JpegEncoderSettings.IsProgressiveKey == key)
 			{
-				bool arg = (bool)value;
-				isProgressive = arg;
+				isProgressive = (bool)value;
 			}
 			else if (JpegEncoderSettings.QualityKey == key)
 			{
-				int arg = (int)value;
-				quality = arg;
+				quality = (int)value;
 			}
 		}
 
@@ -497,98 +494,79 @@ namespace EncoderImplementations
 		{
 			if (PDFEncoderSettings.AutoRotateKey == key)
 			{
-				bool arg = (bool)value;
-				this.autoRotate = arg;
+				this.autoRotate = (bool)value;
 			}
 			else if (PDFEncoderSettings.CreateAllKey == key)
 			{
-				bool arg = (bool)value;
-				this.createAll = arg;
+				this.createAll = (bool)value;
 			}
 			else if (PDFEncoderSettings.MaxPageNumberKey == key)
 			{
-				int arg = (int)value;
-				this.maxPageNumber = arg;
+				this.maxPageNumber = (int)value;
 			}
 			else if (PDFEncoderSettings.IsPdfAKey == key)
 			{
-				bool arg = (bool)value;
-				this.isPdfA = arg;
+				this.isPdfA = (bool)value;
 			}
 			else if (PDFEncoderSettings.IsDenyEditKey == key)
 			{
-				bool arg = (bool)value;
-				this.isDenyEdit = arg;
+				this.isDenyEdit = (bool)value;
 			}
 			else if (PDFEncoderSettings.IsDenyPrintKey == key)
 			{
-				bool arg = (bool)value;
-				this.isDenyPrint = arg;
+				this.isDenyPrint = (bool)value;
 			}
 			else if (PDFEncoderSettings.HasSearchTextKey == key)
 			{
-				bool arg = (bool)value;
-				this.hasSearchText = arg;
+				this.hasSearchText = (bool)value;
 			}
 			else if (PDFEncoderSettings.PaperOrientationKey == key)
 			{
-				int arg = (int)value;
-				this.paperOrientation = arg;
+				this.paperOrientation = (int)value;
 			}
 			else if (PDFEncoderSettings.MarginUnitKey == key)
 			{
-				int arg = (int)value;
-				this.marginUnit = arg;
+				this.marginUnit = (int)value;
 			}
 			else if (PDFEncoderSettings.CompressionLevelKey == key)
 			{
-				int arg = (int)value;
-				this.compressionLevel = arg;
+				this.compressionLevel = (int)value;
 			}
 			else if (PDFEncoderSettings.PaperSizeIDKey == key)
 			{
-				int arg = (int)value;
-				this.paperSizeIndex = arg;
+				this.paperSizeIndex = (int)value;
 			}
 			else if (PDFEncoderSettings.CompressionNameKey == key)
 			{
-				string arg = (string)value;
-				this.compressionName = arg;
+				this.compressionName = (string)value;
 			}
 			else if (PDFEncoderSettings.LanguageNameKey == key)
 			{
-				string arg = (string)value;
-				this.languageName = arg;
+				this.languageName = (string)value;
 			}
 			else if (PDFEncoderSettings.MarginHKey == key)
 			{
-				string arg = (string)value;
-				this.marginH = arg;
+				this.marginH = (string)value;
 			}
 			else if (PDFEncoderSettings.MarginVKey == key)
 			{
-				string arg = (string)value;
-				this.marginV = arg;
+				this.marginV = (string)value;
 			}
 			else if (PDFEncoderSettings.PaperWidthKey == key)
 			{
-				string arg = (string)value;
-				this.paperWidth = arg;
+				this.paperWidth = (string)value;
 			}
 			else if (PDFEncoderSettings.PaperHeightKey == key)
 			{
-				string arg = (string)value;
-				this.paperHeight = arg;
+				this.paperHeight = (string)value;
 			}
 			else if (PDFEncoderSettings.OpenEncryptPasswordKey == key)
 			{
-				string arg = (string)value;
-				this.openPassword = arg;
+				this.openPassword = (string)value;
 			}
 			else if (PDFEncoderSettings.PrivilegesEncryptPasswordKey == key)
 			{
-				string arg = (string)value;
-				this.privatePassword = arg;
+				this.privatePassword = (string)value;
 			}
 		}
 
@@ -848,24 +826,19 @@ namespace EncoderImplementations
 		{
 			if( TIFFEncoderSettings.HasEmbedICCProfileKey==key)
 			{
-				bool arg = (bool)value;
-				hasEmbedICCProfile = arg;
+				hasEmbedICCProfile = (bool)value;
 			}else if( TIFFEncoderSettings.BWCompressionKey==key)
 			{
-				int arg = (int)value;
-				bwCompression = arg;
+				bwCompression = (int)value;
 			}else if( TIFFEncoderSettings.ColorCompressionKey==key)
 			{
-				int arg = (int)value;
-				colorCompression = arg;
+				colorCompression = (int)value;
 			}else if( TIFFEncoderSettings.ByteOrderKey==key)
 			{
-				int arg = (int)value;
-				byteOrder = arg;
+				byteOrder = (int)value;
 			}else if( TIFFEncoderSettings.QualityKey==key)
 			{
-				int arg = (int)value;
-				quality = arg;
+				quality = (int)value;
 			}
 		}
 
@@ -1058,8 +1031,7 @@ namespace EncoderImplementations
 		{
 			if(key == "RegistryBase")
 			{
-				string arg = (String)value;
-				this.m_registryBase = arg;
+				this.m_registryBase = (String)value;
 			} 
 			else if(key == "FormatSettings")
 			{
@@ -1155,8 +1127,7 @@ namespace EncoderImplementations
 			// TIFFEncoderSettings or null.
 			if(key == "RegistryBase")
 			{
-				string arg = (String)value;
-				this.m_registryBase = arg;
+				this.m_registryBase = (String)value;
 			} 
 			else if(key == "FormatSettings")
 			{
@@ -1244,8 +1215,7 @@ namespace EncoderImplementations
 		{
 			if(key == "RegistryBase")
 			{
-				string arg = (String)value;
-				this.m_registryBase = arg;
+				this.m_registryBase = (String)value;
 			} 
 			else if(key == "FormatSettings")
 			{
@@ -1319,8 +1289,7 @@ namespace EncoderImplementations
 		{
 			if(key == "RegistryBase")
 			{
-				string arg = (String)value;
-				this.m_registryBase = arg;
+				this.m_registryBase = (String)value;
 			} 
 			else if(key == "FormatSettings")
 			{
@@ -1389,8 +1358,7 @@ namespace EncoderImplementations
 			// than cast.
 			if(key == "RegistryBase")
 			{
-				string arg = (String)value;
-				this.m_registryBase = arg;
+				this.m_registryBase = (String)value;
 			} 
 		}
 

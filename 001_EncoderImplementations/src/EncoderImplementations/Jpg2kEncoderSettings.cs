@@ -40,8 +40,7 @@ namespace EncoderImplementations
         {
             if(Jpg2kEncoderSettings.QualityLevelKey == key )
             {
-                int qualityLvl = (int)value;
-                this.qualityLevel = qualityLvl;
+                this.qualityLevel = (int)value;
             }
         }
 

@@ -106,33 +106,27 @@ namespace EncoderImplementations
         {
             if (PptXEncoderSettings.ImageSettingKey == key)
             {
-                int imgSetting = (int)value;
-                imageSetting = imgSetting;
+                imageSetting = (int)value;
             }
             if (PptXEncoderSettings.LanguageSettingKey == key)
             {
-                int langSetting = (int)value;
-                languageSetting = langSetting;
+                languageSetting = (int)value;
             }
             if (PptXEncoderSettings.LineBreakTypeKey == key)
             {
-                int lineType = (int)value;
-                lineBreakType = lineType;
+                lineBreakType = (int)value;
             }
             if (PptXEncoderSettings.SaveTypeKey == key)
             {
-                int savetype = (int)value;
-                this.saveType = savetype;
+                this.saveType = (int)value;
             }
             if (PptXEncoderSettings.LayoutTypeKey == key)
             {
-                int layoutType = (int)value;
-                pptxLayoutType = layoutType;
+                pptxLayoutType = (int)value;
             }
             if (PptXEncoderSettings.SplitTypeKey == key)
             {
-                int spType = (int)value;
-                splitType = spType;
+                splitType = (int)value;
             }
         }
 
@@ -197,7 +191,7 @@ namespace EncoderImplementations
 
         private void InitLineBreakType()
         {
-            int primaryLang = (int)Module1.GetUserDefaultLangID() & 0x3ff;    // PRIMARYLANGID(LANGIDFROMLCID(GetUserDefaultLCID()))
+            int primaryLang = Module1.GetUserDefaultLangID() & 0x3ff;    // PRIMARYLANGID(LANGIDFROMLCID(GetUserDefaultLCID()))
 
             // Languages with no spaces between words:
             // LANG_JAPANESE(0x11)

@@ -30,8 +30,7 @@ namespace EncoderImplementations
         {
             if (key == "RegistryBase")
             {
-                string registoryBase = (string)value;
-                this.m_registryBase = registoryBase;
+                this.m_registryBase = (string)value;
             }
 
             if (key == "FormatSettings")

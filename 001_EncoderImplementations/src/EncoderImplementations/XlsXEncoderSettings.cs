@@ -104,33 +104,27 @@ namespace EncoderImplementations
         {
             if (XlsXEncoderSettings.ImageSettingKey == key)
             {
-                int imgSetting = (int)value;
-                imageSetting = imgSetting;
+                imageSetting = (int)value;
             }
             if (XlsXEncoderSettings.LanguageSettingKey == key)
             {
-                int langSetting = (int)value;
-                languageSetting = langSetting;
+                languageSetting = (int)value;
             }
             if (XlsXEncoderSettings.LineBreakTypeKey == key)
             {
-                int lineType = (int)value;
-                lineBreakType = lineType;
+                lineBreakType = (int)value;
             }
             if (XlsXEncoderSettings.SaveTypeKey == key)
             {
-                int saveType = (int)value;
-                this.saveType = saveType;
+                this.saveType = (int)value;
             }
             if (XlsXEncoderSettings.LayoutTypeKey == key)
             {
-                int layoutType = (int)value;
-                xlsxLayoutType = layoutType;
+                xlsxLayoutType = (int)value;
             }
             if (XlsXEncoderSettings.StringTypeKey == key)
             {
-                int stringType = (int)value;
-                xlsxStringType = stringType;
+                xlsxStringType = (int)value;
             }
         }
 
