@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using Mivolix.Imaging.IO;
-using _IImageFile = Mivolix.Imaging.IO.IImageFile;
 using System.ComponentModel;
 
 namespace EncoderImplementations
@@ -17,7 +16,7 @@ namespace EncoderImplementations
             m_useNuanceEngine = useNuanceEngine;
         }
 
- 		public override void AddFile( _IImageFile imageFile )
+ 		public override void AddFile( IImageFile imageFile )
         {
             base.AddFile(imageFile);
         }

@@ -1,5 +1,4 @@
 using Mivolix.Imaging.IO;
-using _IImageFile = Mivolix.Imaging.IO.IImageFile;
 using System.ComponentModel;
 
 namespace EncoderImplementations
@@ -15,7 +14,7 @@ namespace EncoderImplementations
             formatSettings = null;
         }
 
- 		public override void AddFile( _IImageFile imageFile)
+ 		public override void AddFile( IImageFile imageFile)
         {
             base.AddFile(imageFile);
         }

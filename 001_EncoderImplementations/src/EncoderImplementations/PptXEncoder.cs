@@ -1,6 +1,5 @@
 using Mivolix.Imaging.IO;
 using System.Runtime.InteropServices;
-using _IImageFile = Mivolix.Imaging.IO.IImageFile;
 using System.ComponentModel;
 
 namespace EncoderImplementations
@@ -16,7 +15,7 @@ namespace EncoderImplementations
             m_useNuanceEngine = useNuanceEngine;
         }
 
-        public override void AddFile(_IImageFile imageFile)
+        public override void AddFile(IImageFile imageFile)
         {
             base.AddFile(imageFile);
         }

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Mivolix.Imaging.IO;
 
-using _IImageFile = Mivolix.Imaging.IO.IImageFile;
 
 namespace EncoderImplementations
 {
@@ -18,7 +17,7 @@ namespace EncoderImplementations
             m_useNuanceEngine = useNuanceEngine;
         }
 
- 		public override void AddFile( _IImageFile imageFile )
+ 		public override void AddFile( IImageFile imageFile )
         {
             base.AddFile(imageFile);
         }
