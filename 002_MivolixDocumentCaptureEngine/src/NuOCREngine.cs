@@ -62,12 +62,11 @@ namespace Mivolix.DocumentCapture.Engine
         
         public object GetData(string keyword)
         {
-            object result = null;
             // Only the "Text" keyword is recognized, and it returns the current recognized text,
             // which may be null. Any other keyword yields null.
             if (keyword == "Text")
                 return m_text;
-            return result;
+            return null;
         }
 
         public virtual Guid Id
@@ -76,8 +75,7 @@ namespace Mivolix.DocumentCapture.Engine
             {
                 // A fixed GUID is built on each call, so every instance reports the same filter
                 // identity.
-                Guid result = new Guid("3890AD1C-9967-49a8-AFE8-FA3D4B0834B5");
-                return result;
+                return new Guid("3890AD1C-9967-49a8-AFE8-FA3D4B0834B5");
             }
         }
 
@@ -271,14 +269,12 @@ namespace Mivolix.DocumentCapture.Engine
         private string GetWrapperPath()
         {
             // The wrapper DLL is expected in the same directory as the executing assembly.
-            string wrapper = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "NuZonalOCRWrapper.dll"); //リリース用
-            return wrapper;
+            return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "NuZonalOCRWrapper.dll"); //リリース用
         }
 
         private string GetSDKPath()
         {
-            string sdk = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ffmt", "NuOCR"); //リリース用
-            return sdk;
+            return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ffmt", "NuOCR"); //リリース用
         }
 
         /// <summary>
