@@ -842,10 +842,6 @@ namespace EncoderImplementations
 			}
 		}
 
-		/// <summary>
-		/// The explicit Object casts only box the ints, so the result is the same as returning the
-		/// fields directly.
-		/// </summary>
 		public virtual  object GetValue(string key)
 		{
 			if( TIFFEncoderSettings.HasEmbedICCProfileKey==key)
@@ -853,16 +849,16 @@ namespace EncoderImplementations
 				return hasEmbedICCProfile;
 			}else if( TIFFEncoderSettings.BWCompressionKey==key)
 			{
-				return	(Object)bwCompression;
+				return bwCompression;
 			}else if( TIFFEncoderSettings.ColorCompressionKey==key)
 			{
-				return 	(Object)colorCompression;
+				return colorCompression;
 			}else if( TIFFEncoderSettings.ByteOrderKey==key)
 			{
-				return (Object)byteOrder;
+				return byteOrder;
 			}else if( TIFFEncoderSettings.QualityKey==key)
 			{
-				return	(Object)	quality;
+				return quality;
 			}
 
 			return null;
